@@ -29,8 +29,8 @@ namespace UnityEngine
         {
             if (component.gameObject.destroyed || !component.gameObject.active)
                 return;
-            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            component.GetType().GetMethod(message, flags)?.Invoke(component, args);
+            component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                ?.Invoke(component, args);
         }
 
         static void Step()
@@ -84,10 +84,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
-    {
-        public static float deltaTime => 0.02f;
-    }
+    public static class Time { public static float deltaTime => 0.02f; }
 
     public enum KeyCode { Space }
 
@@ -107,10 +104,7 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
     }
 
-    public static class Debug
-    {
-        public static void Log(object message) => System.Console.WriteLine(message);
-    }
+    public static class Debug { public static void Log(object message) => System.Console.WriteLine(message); }
 
     // The project's layers, "Default" first; the host adds its own.
     public static class LayerMask
@@ -122,10 +116,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
+    public struct Scene { public string name; }
 
     public static class SceneManager
     {
@@ -158,8 +149,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.UI
 {
-    public class Text : Component
-    {
-        public string text = "";
-    }
+    public class Text : Component { public string text = ""; }
 }

@@ -127,7 +127,5 @@ namespace UnityEngine
         public bool isTrigger;
     }
 
-    public class Collision
-    {
-    }
+    public class Collision { }
 }
