@@ -20,13 +20,12 @@ public class GameTests
     static Block[] Blocks() => MonoBehaviour.FindObjectsOfType<Block>();
     static string Scene() => SceneManager.GetActiveScene().name;
 
-    static HeightController PlayRound()
+    static void PlayRound()
     {
-        var marker = NewLevel();
+        NewLevel();
         Host.Command("150");
         Host.Command("1 Space");
         Host.Command("200");
-        return marker;
     }
 
     [Fact]
