@@ -86,11 +86,11 @@ public class Block : MonoBehaviour
         {
             // Rotation speed is per frame and ignores how hard the axis is pressed; only its sign
             // matters.
-            transform.Rotate(transform.rotation.x, transform.rotation.y, rotateSpeed);
+            transform.Rotate(0, 0, rotateSpeed);
         }
         else if (rotAxis > 0)
         {
-            transform.Rotate(transform.rotation.x, transform.rotation.y, -rotateSpeed);
+            transform.Rotate(0, 0, -rotateSpeed);
         }
     }
 

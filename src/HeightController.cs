@@ -39,8 +39,8 @@ public class HeightController : MonoBehaviour
         // Score is raw Y; Score multiplies it by 100 for display.
         currentScore = transform.position.y;
 
-        // Y is zeroed so only x/z carry over; the branches below set vertical speed.
-        markerPos = new Vector3(transform.position.x, 0, transform.position.z);
+        // Y is zeroed so only the x/z speed carries over; the branches below set vertical speed.
+        markerPos = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 
         HeightChanger();
 
@@ -67,6 +67,7 @@ public class HeightController : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
+        liftTimer = false;
     }
 
     void HeightChanger()

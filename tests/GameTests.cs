@@ -78,10 +78,11 @@ public class GameTests
     public void MarkerSinksAloneRisesOnContactAndTheSettledRoofEndsTheRound()
     {
         var marker = NewLevel();
+        marker.transform.position = new Vector3(1, 0.3f, 0);
         Host.Command("60");
-        Assert.Equal(-1, marker.rb.velocity.y);
+        Assert.Equal(new Vector3(0, -1, 0), marker.rb.velocity);
         Host.Command("90");
-        Assert.Equal(1, marker.rb.velocity.y);
+        Assert.Equal(new Vector3(0, 1, 0), marker.rb.velocity);
         Assert.Equal("Level", Scene());
         Host.Command("1 Space");
         Host.Command("200");
