@@ -37,8 +37,6 @@ namespace UnityEngine
         {
             foreach (var body in MonoBehaviour.FindObjectsOfType<Rigidbody>())
             {
-                if (body.gameObject.destroyed)
-                    continue;
                 var box = body.GetComponent<Collider>();
                 var from = body.transform.position;
                 var to = from + body.velocity * Time.deltaTime;
