@@ -11,7 +11,7 @@ public class HeightController : MonoBehaviour
     public float timerLiftSet;
 
     private float timerLift;
-    private float timerTwo;
+    private float timerSink;
 
     private bool liftTimer;
     public Rigidbody rb;
@@ -28,7 +28,7 @@ public class HeightController : MonoBehaviour
         timerActive = true;
         liftTimer = false;
         timerLift = timerLiftSet;
-        timerTwo = timerLiftSet;
+        timerSink = timerLiftSet;
         finalScore = 0.0f;
         currentScore = 0.0f;
     }
@@ -79,11 +79,11 @@ public class HeightController : MonoBehaviour
         }
         else if (liftTimer == false)
         {
-            if (timerTwo > 0.0f)
+            if (timerSink > 0.0f)
             {
-                timerTwo -= Time.deltaTime;
+                timerSink -= Time.deltaTime;
             }
-            else if (timerTwo <= 0.0f)
+            else if (timerSink <= 0.0f)
             {
                 // Without contact for timerLiftSet seconds the marker starts moving down at 1
                 // unit/s.
@@ -91,7 +91,7 @@ public class HeightController : MonoBehaviour
                 markerPos.y = height;
                 rb.velocity = markerPos;
 
-                timerTwo = timerLiftSet;
+                timerSink = timerLiftSet;
             }
             timerLift = timerLiftSet;
         }
