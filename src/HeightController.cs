@@ -16,7 +16,7 @@ public class HeightController : MonoBehaviour
     private bool liftTimer;
     public Rigidbody rb;
     private float height;
-    private Vector3 markerPos;
+    private Vector3 markerVelocity;
 
     public static float currentScore;
     public static float finalScore;
@@ -40,7 +40,7 @@ public class HeightController : MonoBehaviour
         currentScore = transform.position.y;
 
         // Y is zeroed so only the x/z speed carries over; the branches below set vertical speed.
-        markerPos = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+        markerVelocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 
         HeightChanger();
 
@@ -88,8 +88,8 @@ public class HeightController : MonoBehaviour
                 // Without contact for timerLiftSet seconds the marker starts moving down at 1
                 // unit/s.
                 height = -1.0f;
-                markerPos.y = height;
-                rb.velocity = markerPos;
+                markerVelocity.y = height;
+                rb.velocity = markerVelocity;
 
                 timerSink = timerLiftSet;
             }
@@ -98,8 +98,8 @@ public class HeightController : MonoBehaviour
         else if (liftTimer == true && timerLift <= 0.0f)
         {
             height = 1.0f;
-            markerPos.y = height;
-            rb.velocity = markerPos;
+            markerVelocity.y = height;
+            rb.velocity = markerVelocity;
 
             // Clearing the flag makes the next frame without contact restart the countdown.
             liftTimer = false;
